@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 
 using RecoImageSearcher;
 
-using FileBrowser;
 
 internal class rs_Detector : IDisposable
 {
