@@ -144,17 +144,17 @@ namespace RecoImageSearcher
 				Application.DoEvents();
 			}
 
-			if( _folder.CountRecursive == 0 )
-				return;
-			_folder.Node = new TreeNode(new DirectoryInfo(_dir).Name);
-			_folder.Node.Checked = true;
+			TreeNode row = new TreeNode(new DirectoryInfo(_dir).Name);
+			row.Checked = true;
 			foreach( eff_FileNode folder in _folder.Folders )
 			{
 				if( folder.Node != null )
-					_folder.Node.Nodes.Add(folder.Node);
+					row.Nodes.Add(folder.Node);
 			}
 			foreach( eff_Image image in _folder.Files )
-				_folder.Node.Nodes.Add(image.Node);
+				row.Nodes.Add(image.Node);
+			if( row.Nodes.Count > 0 )
+				_folder.Node = row;
 		}
 		#endregion
 
@@ -172,10 +172,12 @@ namespace RecoImageSearcher
 			if( dialog.ShowDialog(this) != DialogResult.OK )
 				return;
 
-			eff_Export export = new eff_Export();
-			export.Tree = m_tree;
-			export.Dir = dialog.SelectedPath;
-			export.ShowDialog(this);
+			using( eff_Export export = new eff_Export() )
+			{
+				export.Tree = m_tree;
+				export.Dir = dialog.SelectedPath;
+				export.ShowDialog(this);
+			}
 		}
 
 		private void miKey_Click(object sender, System.EventArgs e)
