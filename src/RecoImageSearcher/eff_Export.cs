@@ -22,6 +22,10 @@ namespace RecoImageSearcher
         /// </summary>
         public float m_progress_100;
         public float m_progress;
+        /// <summary>
+        /// How many files the last export could not copy.
+        /// </summary>
+        public int m_failed;
         private ProgressBar prExport;
         private Label lbExport;
         private System.ComponentModel.Container components;
@@ -80,8 +84,8 @@ namespace RecoImageSearcher
 
         /// <summary>
         /// Copies each existing path into _dir, overwriting files of the same name. A failed copy
-        /// is swallowed but still counts as done. An empty list skips the loop, so total is never
-        /// divided by.
+        /// is counted in m_failed and still counts as done. An empty list skips the loop, so total
+        /// is never divided by.
         /// </summary>
         public void Export(List<string> _paths, string _dir)
         {
@@ -90,6 +94,7 @@ namespace RecoImageSearcher
             float done;
             string fileName = null;
             form.m_esc = false;
+            form.m_failed = 0;
             done = 0;
             float total = _paths.Count;
             List<string>.Enumerator pathEnumerator = _paths.GetEnumerator();
@@ -108,6 +113,7 @@ namespace RecoImageSearcher
                 }
                 catch (Exception)
                 {
+                    form.m_failed++;
                 }
                 done++;
                 // For example, 3 of 4 done gives (int)(100 * 3 / 4) = 75.
@@ -125,7 +131,7 @@ namespace RecoImageSearcher
 
         /// <summary>
         /// Walks depth-first, subfolders before this folder's files. Esc is checked before each
-        /// subfolder and after each file.
+        /// subfolder, before the files and after each file.
         /// </summary>
         public void ExportTree(eff_FileNode _tree, string _dir)
         {
@@ -160,6 +166,10 @@ namespace RecoImageSearcher
                     }
                 }
             }
+            if (form.m_esc)
+            {
+                return;
+            }
             List<eff_Image>.Enumerator imageEnumerator = _tree.Files.GetEnumerator();
             while (imageEnumerator.MoveNext())
             {
@@ -177,6 +187,7 @@ namespace RecoImageSearcher
                     }
                     catch (Exception)
                     {
+                        form.m_failed++;
                     }
                 }
                 // Unticked files count too, so the progress moves one step per listed file.
@@ -262,16 +273,22 @@ namespace RecoImageSearcher
 
         /// <summary>
         /// Runs the whole export on the UI thread when the form first appears. The result is OK
-        /// even if Esc stopped the export early.
+        /// even if Esc stopped the export early, and Abort, after a message, if a file could not
+        /// be copied.
         /// </summary>
         private void eff_Export_Shown(Object sender, EventArgs e)
         {
             eff_Export form = this;
             form.m_progress = 0;
+            form.m_failed = 0;
             // Must be set before ExportTree, which divides by it.
             form.m_progress_100 = form.m_tree.CountRecursive;
             form.ExportTree(form.m_tree, form.m_dir);
-            form.DialogResult = DialogResult.OK;
+            if (form.m_failed > 0)
+            {
+                MessageBox.Show(form, "Не удалось сохранить файлов: " + form.m_failed, form.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            form.DialogResult = form.m_failed > 0 ? DialogResult.Abort : DialogResult.OK;
             form.Hide();
             return;
         }
