@@ -84,8 +84,9 @@ namespace RecoImageSearcher
 
         /// <summary>
         /// Copies each existing path into _dir, overwriting files of the same name. A failed copy
-        /// is counted in m_failed and still counts as done. An empty list skips the loop, so total
-        /// is never divided by.
+        /// is swallowed but still counts as done. An empty list skips the loop, so total is never
+        /// divided by.
+        /// m_failed counts the failed copies.
         /// </summary>
         public void Export(List<string> _paths, string _dir)
         {
@@ -131,7 +132,8 @@ namespace RecoImageSearcher
 
         /// <summary>
         /// Walks depth-first, subfolders before this folder's files. Esc is checked before each
-        /// subfolder, before the files and after each file.
+        /// subfolder and after each file.
+        /// It is checked once more before the files.
         /// </summary>
         public void ExportTree(eff_FileNode _tree, string _dir)
         {
@@ -273,8 +275,8 @@ namespace RecoImageSearcher
 
         /// <summary>
         /// Runs the whole export on the UI thread when the form first appears. The result is OK
-        /// even if Esc stopped the export early, and Abort, after a message, if a file could not
-        /// be copied.
+        /// even if Esc stopped the export early.
+        /// It is Abort, after a message, if a file could not be copied.
         /// </summary>
         private void eff_Export_Shown(Object sender, EventArgs e)
         {
