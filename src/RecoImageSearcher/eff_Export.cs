@@ -54,13 +54,11 @@ namespace RecoImageSearcher
         {
             get
             {
-                eff_Export form = this;
-                return form.m_tree;
+                return m_tree;
             }
             set
             {
-                eff_Export form = this;
-                form.m_tree = value;
+                m_tree = value;
             }
         }
 
@@ -68,8 +66,7 @@ namespace RecoImageSearcher
         {
             set
             {
-                eff_Export form = this;
-                form.m_paths = value;
+                m_paths = value;
             }
         }
 
@@ -77,8 +74,7 @@ namespace RecoImageSearcher
         {
             set
             {
-                eff_Export form = this;
-                form.m_dir = value;
+                m_dir = value;
             }
         }
 
@@ -90,12 +86,11 @@ namespace RecoImageSearcher
         /// </summary>
         public void Export(List<string> _paths, string _dir)
         {
-            eff_Export form = this;
             string path = null;
             float done;
             string fileName = null;
-            form.m_esc = false;
-            form.m_failed = 0;
+            m_esc = false;
+            m_failed = 0;
             done = 0;
             float total = _paths.Count;
             List<string>.Enumerator pathEnumerator = _paths.GetEnumerator();
@@ -114,15 +109,15 @@ namespace RecoImageSearcher
                 }
                 catch (Exception)
                 {
-                    form.m_failed++;
+                    m_failed++;
                 }
                 done++;
                 // For example, 3 of 4 done gives (int)(100 * 3 / 4) = 75.
                 int percent = (int)(100d * done / total);
-                form.prExport.Value = percent;
+                prExport.Value = percent;
                 // Pumps messages so the Esc KeyDown can run and set m_esc before the check below.
                 Application.DoEvents();
-                if (form.m_esc)
+                if (m_esc)
                 {
                     break;
                 }
@@ -137,19 +132,18 @@ namespace RecoImageSearcher
         /// </summary>
         public void ExportTree(eff_FileNode _tree, string _dir)
         {
-            eff_Export form = this;
             eff_FileNode folder = null;
             string path;
             eff_Image image = null;
             path = null;
             string fileName = null;
-            form.m_esc = false;
+            m_esc = false;
             List<eff_FileNode>.Enumerator folderEnumerator = _tree.Folders.GetEnumerator();
             while (folderEnumerator.MoveNext())
             {
                 folder = folderEnumerator.Current;
                 Application.DoEvents();
-                if (form.m_esc)
+                if (m_esc)
                 {
                     return;
                 }
@@ -158,17 +152,17 @@ namespace RecoImageSearcher
                 {
                     if (folder.Node.Checked)
                     {
-                        form.ExportTree(folder, _dir);
+                        ExportTree(folder, _dir);
                     }
                     else
                     {
                         // An unticked folder still advances the progress by its Count, so the bar
                         // keeps pace with m_progress_100.
-                        form.m_progress += folder.Count;
+                        m_progress += folder.Count;
                     }
                 }
             }
-            if (form.m_esc)
+            if (m_esc)
             {
                 return;
             }
@@ -189,16 +183,16 @@ namespace RecoImageSearcher
                     }
                     catch (Exception)
                     {
-                        form.m_failed++;
+                        m_failed++;
                     }
                 }
                 // Unticked files count too, so the progress moves one step per listed file.
-                form.m_progress++;
+                m_progress++;
                 // For example, 50 of 200 gives 25.
-                int percent = (int)(100d * form.m_progress / form.m_progress_100);
-                form.prExport.Value = percent;
+                int percent = (int)(100d * m_progress / m_progress_100);
+                prExport.Value = percent;
                 Application.DoEvents();
-                if (form.m_esc)
+                if (m_esc)
                 {
                     break;
                 }
@@ -208,10 +202,9 @@ namespace RecoImageSearcher
 
         private void DisposeComponents()
         {
-            eff_Export form = this;
-            if (form.components != null)
+            if (components != null)
             {
-                IDisposable disposable = form.components;
+                IDisposable disposable = components;
                 if (disposable != null)
                 {
                     disposable.Dispose();
@@ -222,53 +215,51 @@ namespace RecoImageSearcher
 
         private void InitializeComponent()
         {
-            eff_Export form = this;
-            form.prExport = new ProgressBar();
-            form.lbExport = new Label();
-            form.SuspendLayout();
+            this.prExport = new ProgressBar();
+            this.lbExport = new Label();
+            this.SuspendLayout();
             Point point1 = new Point(13, 26);
-            form.prExport.Location = point1;
-            form.prExport.Name = "prExport";
+            this.prExport.Location = point1;
+            this.prExport.Name = "prExport";
             Size size1 = new Size(201, 23);
-            form.prExport.Size = size1;
-            form.prExport.Step = 1;
-            form.prExport.TabIndex = 0;
-            form.lbExport.AutoSize = true;
+            this.prExport.Size = size1;
+            this.prExport.Step = 1;
+            this.prExport.TabIndex = 0;
+            this.lbExport.AutoSize = true;
             Point point2 = new Point(13, 7);
-            form.lbExport.Location = point2;
-            form.lbExport.Name = "lbExport";
+            this.lbExport.Location = point2;
+            this.lbExport.Name = "lbExport";
             Size size2 = new Size(139, 13);
-            form.lbExport.Size = size2;
-            form.lbExport.TabIndex = 1;
-            form.lbExport.Text = "Для отмены нажмите Esc";
+            this.lbExport.Size = size2;
+            this.lbExport.TabIndex = 1;
+            this.lbExport.Text = "Для отмены нажмите Esc";
             SizeF sizeF1 = new SizeF(6, 13);
-            form.AutoScaleDimensions = sizeF1;
-            form.AutoScaleMode = AutoScaleMode.Font;
+            this.AutoScaleDimensions = sizeF1;
+            this.AutoScaleMode = AutoScaleMode.Font;
             Size size3 = new Size(226, 61);
-            form.ClientSize = size3;
-            form.ControlBox = false;
-            form.Controls.Add(form.lbExport);
-            form.Controls.Add(form.prExport);
-            form.KeyPreview = true;
-            form.Name = "eff_Export";
-            form.ShowIcon = false;
-            form.ShowInTaskbar = false;
-            form.SizeGripStyle = SizeGripStyle.Hide;
-            form.StartPosition = FormStartPosition.CenterScreen;
-            form.Text = "Сохранение";
-            form.TopMost = true;
-            form.Shown += new EventHandler(form.eff_Export_Shown);
-            form.KeyDown += new KeyEventHandler(form.eff_Export_KeyDown);
-            form.ResumeLayout(false);
-            form.PerformLayout();
+            this.ClientSize = size3;
+            this.ControlBox = false;
+            this.Controls.Add(this.lbExport);
+            this.Controls.Add(this.prExport);
+            this.KeyPreview = true;
+            this.Name = "eff_Export";
+            this.ShowIcon = false;
+            this.ShowInTaskbar = false;
+            this.SizeGripStyle = SizeGripStyle.Hide;
+            this.StartPosition = FormStartPosition.CenterScreen;
+            this.Text = "Сохранение";
+            this.TopMost = true;
+            this.Shown += new EventHandler(this.eff_Export_Shown);
+            this.KeyDown += new KeyEventHandler(this.eff_Export_KeyDown);
+            this.ResumeLayout(false);
+            this.PerformLayout();
         }
 
         private void eff_Export_KeyDown(Object sender, KeyEventArgs e)
         {
-            eff_Export form = this;
             if (e.KeyData == Keys.Escape)
             {
-                form.m_esc = true;
+                m_esc = true;
             }
             return;
         }
@@ -280,29 +271,27 @@ namespace RecoImageSearcher
         /// </summary>
         private void eff_Export_Shown(Object sender, EventArgs e)
         {
-            eff_Export form = this;
-            form.m_progress = 0;
-            form.m_failed = 0;
+            m_progress = 0;
+            m_failed = 0;
             // Must be set before ExportTree, which divides by it.
-            form.m_progress_100 = form.m_tree.CountRecursive;
-            form.ExportTree(form.m_tree, form.m_dir);
-            if (form.m_failed > 0)
+            m_progress_100 = m_tree.CountRecursive;
+            ExportTree(m_tree, m_dir);
+            if (m_failed > 0)
             {
-                MessageBox.Show(form, "Не удалось сохранить файлов: " + form.m_failed, form.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, "Не удалось сохранить файлов: " + m_failed, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            form.DialogResult = form.m_failed > 0 ? DialogResult.Abort : DialogResult.OK;
-            form.Hide();
+            DialogResult = m_failed > 0 ? DialogResult.Abort : DialogResult.OK;
+            Hide();
             return;
         }
 
         protected override void Dispose(bool disposing)
         {
-            eff_Export form = this;
             if (disposing)
             {
                 try
                 {
-                    form.DisposeComponents();
+                    DisposeComponents();
                 }
                 finally
                 {
