@@ -15,10 +15,9 @@ internal class rs_Detector : IDisposable
     /// </summary>
     public unsafe rs_Detector(CvHaarClassifierCascade* casc)
     {
-        rs_Detector detector = this;
-        m_Instance = detector;
+        m_Instance = this;
 
-        detector.cascade = casc;
+        this.cascade = casc;
     }
 
     private void DisposeManaged()
